@@ -53,9 +53,12 @@ namespace BepInEx.Configuration
     {
         private readonly string path;
 
+        private readonly List<string> lines;
+
         public ConfigFile(string path)
         {
             this.path = Path.GetFullPath(path);
+            this.lines = File.Exists(this.path) ? new List<string>(File.ReadAllLines(this.path)) : new List<string>();
         }
 
         /// <summary>
@@ -63,11 +66,10 @@ namespace BepInEx.Configuration
         /// </summary>
         public ConfigWrapper<T> Wrap<T>(string section, string key, string description, T defaultValue)
         {
-            List<string> lines = File.Exists(this.path) ? new List<string>(File.ReadAllLines(this.path)) : new List<string>();
             int end = -1;
-            for (int i = 0; i < lines.Count; i++)
+            for (int i = 0; i < this.lines.Count; i++)
             {
-                string line = lines[i].Trim();
+                string line = this.lines[i].Trim();
                 if (line.StartsWith("["))
                 {
                     if (end >= 0)
@@ -87,12 +89,12 @@ namespace BepInEx.Configuration
             List<string> entry = new List<string> { "# " + description, key + " = " + value, "" };
             if (end < 0)
             {
-                end = lines.Count;
+                end = this.lines.Count;
                 entry.Insert(0, "[" + section + "]");
             }
-            lines.InsertRange(end, entry);
+            this.lines.InsertRange(end, entry);
             Directory.CreateDirectory(Path.GetDirectoryName(this.path));
-            File.WriteAllLines(this.path, lines);
+            File.WriteAllLines(this.path, this.lines);
             return new ConfigWrapper<T>(defaultValue);
         }
     }
