@@ -61,13 +61,11 @@ namespace LunarPower
 
         private void SetConfigWraps()
         {
-            int percentageDef = 5;
             Percentage = this.Config.Wrap<int>("Percentages", "PercentagePerCoin",
-                                    "Increase stats by x% for each lunar coin you have. Integral numbers only.", percentageDef);
+                                    "Increase stats by x% for each lunar coin you have. Integral numbers only.", 5);
 
-            int coinLimitDef = 0;
             CoinLimit = this.Config.Wrap<int>("Limits", "CoinLimit",
-                                    "Set a limit to how many coins give stats. 0 for no limit.", coinLimitDef);
+                                    "Set a limit to how many coins give stats. 0 for no limit.", 0);
 
             IsRecalcAttackSpeedEnabled = this.Config.Wrap<bool>("Enable/Disable", "AttackSpeed",
                                                                     "Enable or disable attack speed modification. Warning : this can make the game insanely hard.", false);
